@@ -385,7 +385,7 @@ namespace SelmeTor.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Organization.
+        ///   Looks up a localized string similar to Organization: {0}.
         /// </summary>
         internal static string LOGIN_FORM_ORG_NAME_LABEL {
             get {
@@ -440,7 +440,7 @@ namespace SelmeTor.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to Resend({0} in {1} seconds).
+        ///   Looks up a localized string similar to Resend(in {0} seconds).
         /// </summary>
         internal static string RESEND_BTN_TIMER {
             get {

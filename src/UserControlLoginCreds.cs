@@ -1,17 +1,27 @@
+using Helper;
+using SelmeTor.Properties;
+using System;
 using System.Drawing;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 
 namespace SelmeTor
 {
-    public class LoginCredsPanel : Panel
+    public class UserControlLoginCreds : Panel
     {
+        /// <summary>
+        /// Raised with 1 when the server accepts the credentials and with 2 when it confirms the
+        /// OTP.
+        /// </summary>
+        public static event EventHandler<int> LoginSuccess;
+
         private TextBox txtEnrollmentUrl;
         private TextBox txtEmail;
         private TextBox txtOrgId;
         private Button btnLogin;
         private Button btnCancel;
 
-        public LoginCredsPanel()
+        public UserControlLoginCreds()
         {
             Initialize();
         }
@@ -44,8 +54,15 @@ namespace SelmeTor
             btnCancel = CreateButton("Cancel", new Point(270, txtOrgId.Bottom + 40));
 
             // Events
-            btnLogin.Click += (s, e) => { MessageBox.Show("Login clicked"); };
-            btnCancel.Click += (s, e) => { MessageBox.Show("Cancel clicked"); };
+            btnLogin.Click += async (s, e) =>
+            {
+                string message = await Login();
+                if (message != null)
+                {
+                    MessageBox.Show(message, FindForm()?.Text);
+                }
+            };
+            btnCancel.Click += (s, e) => { FindForm()?.Close(); };
 
             // Add controls
             this.Controls.Add(lblEnrollmentUrl);
@@ -58,6 +75,38 @@ namespace SelmeTor
 
             this.Controls.Add(btnLogin);
             this.Controls.Add(btnCancel);
+        }
+
+        public static void InvokeLoginEvent(int e)
+        {
+            LoginSuccess?.Invoke(null, e);
+        }
+
+        /// <summary>
+        /// Returns the message to show for the first blank field or a refused login, or null once
+        /// the server has accepted the credentials and event 1 is raised.
+        /// </summary>
+        internal async Task<string> Login()
+        {
+            if (string.IsNullOrWhiteSpace(txtEnrollmentUrl.Text))
+            {
+                return Resources.INSTANCE_URL_BLANK_MSG;
+            }
+            if (string.IsNullOrWhiteSpace(txtEmail.Text))
+            {
+                return Resources.EMAIL_BLANK_MSG;
+            }
+            if (string.IsNullOrWhiteSpace(txtOrgId.Text))
+            {
+                return Resources.ORG_ID_BLANK_MSG;
+            }
+            var result = await ApiCallHelper.Login(txtEnrollmentUrl.Text.Trim(), txtEmail.Text.Trim(), txtOrgId.Text.Trim());
+            if (result == null)
+            {
+                return Resources.FAILED_LOGIN_MSG;
+            }
+            InvokeLoginEvent(1);
+            return null;
         }
 
         private Label CreateLabel(string text, Point location)
