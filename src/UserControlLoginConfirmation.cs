@@ -402,6 +402,8 @@ namespace SelmeTor
 			this.TermsConditionsCheckbox.Name = "TermsConditionsCheckbox";
 			this.TermsConditionsCheckbox.Size = new System.Drawing.Size(14, 13);
 			this.TermsConditionsCheckbox.TabIndex = 2;
+			this.TermsConditionsCheckbox.Text = global::SelmeTor.Properties.Resources.T_C_CHECKBOX;
+			this.TermsConditionsCheckbox.UseMnemonic = false;
 			this.TermsConditionsCheckbox.CheckedChanged += new System.EventHandler(this.TermsConditionsCheckbox_CheckedChanged);
 			// 
 			// buttonResendOTP
@@ -457,6 +459,7 @@ namespace SelmeTor
 			this.Controls.Add(this.OrgNameLabel);
 			this.Controls.Add(this.EnterOtpLAbel);
 			this.Controls.Add(this.OTPTextBox);
+			this.Controls.Add(this.TermsConditionsCheckbox);
 			this.Controls.Add(this.buttonResendOTP);
 			this.Controls.Add(this.buttonConfirm);
 			this.Name = "UserControlLoginConfirmation";
