@@ -35,6 +35,9 @@ namespace SelmeTor.Tests
         static UiTest()
         {
             Console.SetOut(serverConsole);
+            // Mono, unlike .NET Framework, sends loopback requests to the proxy that http_proxy
+            // names; the stand-in listens on loopback.
+            Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1");
             Thread thread = new Thread(() =>
             {
                 SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
@@ -68,7 +71,7 @@ namespace SelmeTor.Tests
                     done.Set();
                 }
             });
-            Assert.True(done.Wait(TimeSpan.FromMinutes(1)), "The test did not end.");
+            Assert.True(done.Wait(TimeSpan.FromMinutes(1)), "The test did not end. Open windows: " + string.Join(", ", Application.OpenForms.Cast<Form>().Select(f => f.GetType().Name)));
             if (error != null)
             {
                 ExceptionDispatchInfo.Capture(error).Throw();
