@@ -38,9 +38,25 @@ namespace SelmeTor.Tests
             // Mono, unlike .NET Framework, sends loopback requests to the proxy that http_proxy
             // names; the stand-in listens on loopback.
             Environment.SetEnvironmentVariable("no_proxy", "127.0.0.1");
+            // A UI thread that can't open the display fails every test at once, instead of
+            // leaving each to wait out its minute.
+            ExceptionDispatchInfo startError = null;
+            ManualResetEventSlim started = new ManualResetEventSlim();
             Thread thread = new Thread(() =>
             {
-                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                try
+                {
+                    SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                }
+                catch (Exception e)
+                {
+                    startError = ExceptionDispatchInfo.Capture(e);
+                    return;
+                }
+                finally
+                {
+                    started.Set();
+                }
                 foreach (Action test in uiThread.GetConsumingEnumerable())
                 {
                     test();
@@ -49,6 +65,8 @@ namespace SelmeTor.Tests
             thread.IsBackground = true;
             thread.SetApartmentState(ApartmentState.STA);
             thread.Start();
+            started.Wait();
+            startError?.Throw();
         }
 
         protected void Run(Action test)
