@@ -75,15 +75,13 @@ namespace SelmeTor
                         throw new Exception("Image data is empty.");
                     }
 
-                    using (MemoryStream ms = new MemoryStream(imageData))
-                    {
-                        // Assign the loaded image to the PictureBox
-                        Image img = Image.FromStream(ms);
-                        OrgLogoPictureBox.Image = img;
+                    // Image.FromStream reads from the stream for as long as the image lives, so it stays open
+                    MemoryStream ms = new MemoryStream(imageData);
+                    // Assign the loaded image to the PictureBox
+                    Image img = Image.FromStream(ms);
+                    OrgLogoPictureBox.Image = img;
 
-                        OrgLogoPictureBox.SizeMode = PictureBoxSizeMode.Zoom;
-                        
-                    }
+                    OrgLogoPictureBox.SizeMode = PictureBoxSizeMode.Zoom;
                 }
 
                 OrgNameLabel.Text = string.Format(Resources.LOGIN_FORM_ORG_NAME_LABEL, ApiCallHelper.LoginResponseDetail.loginResponse.OrgName);
@@ -298,8 +296,8 @@ namespace SelmeTor
         }
 
         /// <summary>
-        /// Both this handler and OTPTextBox_TextChanged set buttonConfirm.Enabled, so the last
-        /// event to fire decides its state.
+        /// Both this handler and OTPTextBox_TextChanged set buttonConfirm.Enabled; both need the
+        /// terms ticked, and the click itself turns away an empty code.
         /// </summary>
         private void TermsConditionsCheckbox_CheckedChanged(object sender, EventArgs e)
         {
@@ -321,7 +319,7 @@ namespace SelmeTor
         {
             try
             {
-                if (!string.IsNullOrWhiteSpace(OTPTextBox.Text))
+                if (!string.IsNullOrWhiteSpace(OTPTextBox.Text) && TermsConditionsCheckbox.Checked)
                 {
                     buttonConfirm.Enabled = true;
                 }

@@ -31,6 +31,7 @@ namespace SelmeTor.Tests
             int raised = 0;
             UserControlLoginCreds.LoginSuccess += (sender, e) => raised = e;
 
+            Find<CheckBox>(confirmation, "TermsConditionsCheckbox").Checked = true;
             otp.Text = "wrong";
             confirm.PerformClick();
             Assert.True(Pump(() => MessageShown(confirmation, Resources.INVALID_OTP_MSG, Color.Orange)));
@@ -66,6 +67,7 @@ namespace SelmeTor.Tests
             Assert.Equal(Resources.RESEND_BTN, resend.Text);
             Assert.True(Pump(() => MessageShown(confirmation, Resources.OTP_SENT_SUCCESS_MSG, Color.Green)));
 
+            Find<CheckBox>(confirmation, "TermsConditionsCheckbox").Checked = true;
             Find<TextBox>(confirmation, "OTPTextBox").Text = oldCode;
             Find<Button>(confirmation, "buttonConfirm").PerformClick();
             Assert.True(Pump(() => MessageShown(confirmation, Resources.INVALID_OTP_MSG, Color.Orange)));
@@ -76,7 +78,7 @@ namespace SelmeTor.Tests
         });
 
         [Fact]
-        public void TermsCheckbox_TogglesConfirm() => Run(() =>
+        public void TermsCheckbox_GatesConfirm() => Run(() =>
         {
             UserControlLoginConfirmation confirmation = LoginToOtpStep(ShowLoginDialog());
             CheckBox terms = Find<CheckBox>(confirmation, "TermsConditionsCheckbox");
@@ -84,6 +86,9 @@ namespace SelmeTor.Tests
 
             Assert.True(terms.Visible);
             Assert.Equal(Resources.T_C_CHECKBOX, terms.Text);
+            Find<TextBox>(confirmation, "OTPTextBox").Text = "123456";
+            Assert.False(confirm.Enabled);
+            Find<TextBox>(confirmation, "OTPTextBox").Text = "";
             terms.Checked = true;
             Assert.True(confirm.Enabled);
             confirm.PerformClick();
