@@ -83,12 +83,13 @@ namespace SelmeTor.Tests
             UserControlLoginConfirmation confirmation = LoginToOtpStep(ShowLoginDialog());
             CheckBox terms = Find<CheckBox>(confirmation, "TermsConditionsCheckbox");
             Button confirm = Find<Button>(confirmation, "buttonConfirm");
+            TextBox otp = Find<TextBox>(confirmation, "OTPTextBox");
 
             Assert.True(terms.Visible);
             Assert.Equal(Resources.T_C_CHECKBOX, terms.Text);
-            Find<TextBox>(confirmation, "OTPTextBox").Text = "123456";
+            otp.Text = "123456";
             Assert.False(confirm.Enabled);
-            Find<TextBox>(confirmation, "OTPTextBox").Text = "";
+            otp.Text = "";
             terms.Checked = true;
             Assert.True(confirm.Enabled);
             confirm.PerformClick();
