@@ -5,7 +5,7 @@ namespace SelmeTor
 {
     public partial class LoginDialog : Form
     {
-        private System.Threading.Mutex _sfdxmutex = null;
+        private System.Threading.Mutex _singleInstanceMutex = null;
         public LoginDialog()
         {
             InitializeComponent();
@@ -19,11 +19,11 @@ namespace SelmeTor
                 string mutexName = System.Reflection.Assembly.GetExecutingAssembly().GetName().Name;
                 // Named after the assembly, so every copy of the tool shares one system-wide
                 // mutex; only the first process to create it gets isCreatedNew true and owns it.
-                _sfdxmutex = new System.Threading.Mutex(true, mutexName, out isCreatedNew);
+                _singleInstanceMutex = new System.Threading.Mutex(true, mutexName, out isCreatedNew);
                 if (!isCreatedNew)
                 {
                     // Cleared so LoginDialog_FormClosed disposes only a mutex this process owns.
-                    _sfdxmutex = null;
+                    _singleInstanceMutex = null;
                     Application.Exit();
                     Close();
                 }
@@ -35,9 +35,9 @@ namespace SelmeTor
         }
         private void LoginDialog_FormClosed(object sender, FormClosedEventArgs e)
         {
-            if (_sfdxmutex != null)
+            if (_singleInstanceMutex != null)
             {
-                _sfdxmutex.Dispose();
+                _singleInstanceMutex.Dispose();
             }
         }
          /// <summary>
