@@ -21,7 +21,7 @@ namespace SelmeTor
         private int remainingTime;
         private System.ComponentModel.IContainer components;
         private TextBox OTPTextBox;
-        private Label EnterOtpLAbel;
+        private Label EnterOtpLabel;
         private Label OrgNameLabel;
         private CheckBox TermsConditionsCheckbox;
         private Button buttonResendOTP;
@@ -38,10 +38,10 @@ namespace SelmeTor
 
             // Sends focus from the label to the code box, so focus that reaches the label ends up
             // in the input.
-            EnterOtpLAbel.GotFocus += EnterOtpLAbel_GotFocus;
+            EnterOtpLabel.GotFocus += EnterOtpLabel_GotFocus;
         }
 
-        private void EnterOtpLAbel_GotFocus(object sender, EventArgs e)
+        private void EnterOtpLabel_GotFocus(object sender, EventArgs e)
         {
             OTPTextBox.Focus();
         }
@@ -351,7 +351,7 @@ namespace SelmeTor
         private void InitializeComponent()
         {
 			this.OrgNameLabel = new System.Windows.Forms.Label();
-			this.EnterOtpLAbel = new System.Windows.Forms.Label();
+			this.EnterOtpLabel = new System.Windows.Forms.Label();
 			this.OTPTextBox = new System.Windows.Forms.TextBox();
 			this.TermsConditionsCheckbox = new System.Windows.Forms.CheckBox();
 			this.buttonResendOTP = new System.Windows.Forms.Button();
@@ -371,16 +371,16 @@ namespace SelmeTor
 			this.OrgNameLabel.Size = new System.Drawing.Size(300, 23);
 			this.OrgNameLabel.TabIndex = 0;
 			// 
-			// EnterOtpLAbel
+			// EnterOtpLabel
 			// 
-			this.EnterOtpLAbel.AutoSize = true;
-			this.EnterOtpLAbel.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
-			this.EnterOtpLAbel.Font = new System.Drawing.Font("Segoe UI", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
-			this.EnterOtpLAbel.Location = new System.Drawing.Point(66, 170);
-			this.EnterOtpLAbel.Name = "EnterOtpLAbel";
-			this.EnterOtpLAbel.Size = new System.Drawing.Size(86, 23);
-			this.EnterOtpLAbel.TabIndex = 0;
-			this.EnterOtpLAbel.Text = "Enter &OTP";
+			this.EnterOtpLabel.AutoSize = true;
+			this.EnterOtpLabel.FlatStyle = System.Windows.Forms.FlatStyle.Flat;
+			this.EnterOtpLabel.Font = new System.Drawing.Font("Segoe UI", 10F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
+			this.EnterOtpLabel.Location = new System.Drawing.Point(66, 170);
+			this.EnterOtpLabel.Name = "EnterOtpLabel";
+			this.EnterOtpLabel.Size = new System.Drawing.Size(86, 23);
+			this.EnterOtpLabel.TabIndex = 0;
+			this.EnterOtpLabel.Text = "Enter &OTP";
 			// 
 			// OTPTextBox
 			// 
@@ -455,7 +455,7 @@ namespace SelmeTor
 			this.Controls.Add(this.VersionLabel);
 			this.Controls.Add(this.OrgLogoPictureBox);
 			this.Controls.Add(this.OrgNameLabel);
-			this.Controls.Add(this.EnterOtpLAbel);
+			this.Controls.Add(this.EnterOtpLabel);
 			this.Controls.Add(this.OTPTextBox);
 			this.Controls.Add(this.TermsConditionsCheckbox);
 			this.Controls.Add(this.buttonResendOTP);
