@@ -13,11 +13,11 @@ namespace SelmeTor
             fi = new FileInfo(filename);
             icon = Icon.ExtractAssociatedIcon(filename);
         }
-        public IconFileInfo(string filename, bool ex)
+        public IconFileInfo(string filename, bool execute)
         {
             fi = new FileInfo(filename);
             icon = Icon.ExtractAssociatedIcon(filename);
-            this.execute = ex;
+            this.execute = execute;
         }
 
         public bool Execute
